@@ -1,0 +1,761 @@
+using System.Windows.Forms;
+
+namespace BRITETO.Printer
+{
+    /// <summary>
+    /// Holds every per-model capability list for the tool. Each list is one string of model names,
+    /// with a comma before and after every name. A model belongs to a list when the list contains
+    /// the comma-wrapped name. The lists are public static fields that are not readonly, so any
+    /// code can replace one at run time.
+    /// </summary>
+    public class GlobalConst
+    {
+        //是否为工厂版本,显示功能不同
+        public static bool IsFactory = false;
+
+        //是否为工厂DQA版本,显示功能不同;
+        public static bool IsDQA = false;
+
+        //是否要记录测试过程的打印日志。
+        public static bool IsWriteLog = false;
+
+        //是否为 I9 切刀打印机;
+        public static bool Isi9Cut = false;
+
+        /// <summary>
+        /// This is a mutable static flag like the ones above. It starts out true, while the other
+        /// flags start out false.
+        /// </summary>
+        public static bool Idlft = true;
+
+        // 为了简化判断,使用大长串字符与获得的型号进行比较,注意前后都要加逗号。
+        // 所有机型字符串
+        public static string AllPrinter = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,CB5V,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80B,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MLP2,MPD2,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,POS80A,POS80B,POS80C,POS58A,L-2,L-3,M-1,M-2,M-5,M-6,M-8,MLP58A,LP58B,MPT58-LV,HKA80,STEP-5,STEP-5e,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPT-III,MPS3,M-3,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,KM-300BU,KM-300S,";
+
+        //需要打印58mm宽的打印机;
+        public static string Use58mm = ",DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MLP2,MPD2,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS58A,L-2,M-1,M-5,M-6,MLP58A,LP58B,MPT58-LV,";
+
+        /// <summary>
+        /// Every list in this class starts and ends with a comma. Keep that when editing, or the
+        /// first and last names can no longer be found as ",NAME,". For example, ",TP80B," is not a
+        /// substring of ",TP80BE,", but "TP80B" without commas is a substring of "TP80BE".
+        /// </summary>
+        public static string PPTII_ADownloadWebPageDelay = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS58A,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,PT561,PT562,AR5C,M81,MPT8,M-8,MLP2,LP58B,MLP58A,MPT58,MPT58-LV,MPT-II,MPT-II(BT4.0),MPT-III,M-1,M-2,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPS3,M-3,M-6,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,HM-T300,";
+
+        /// <summary>
+        /// This list shares most of its names with OnePackegIs1024 below. A name added to one is
+        /// not added to the other automatically.
+        /// </summary>
+        public static string PPTII_ADownloadFontsDelay = ",CB5V,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,KT312,PT723C,MPT725,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS58A,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,PT561,PT562,AR5C,M81,MPT8,M-8,MLP2,LP58B,MLP58A,MPT58,MPT58-LV,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,MPT-III,M-1,M-2,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HY3000,MPS3,M-3,M-6,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,HM-T300,";
+
+        //DFU 升级支持 512 字节包大小;
+        public static string DFUPacketSize512 = ",KT312,PT723C,MPT725,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,SMP-M240L,MPTII-LV,POS58A,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,PT561,PT562,AR5C,M81,MPT8,M-8,MLP2,LP58B,MLP58A,MPT58,MPT58-LV,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,MPT-III,M-1,M-2,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPS3,M-3,M-6,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,HM-T300,";
+
+        /// <summary>
+        /// The names here are mostly the same as in PPTII_ADownloadWebPageDelay and
+        /// DFUPacketSize512. Each list is its own literal, so edits must be repeated in each one.
+        /// </summary>
+        public static string PPTII_A_Series = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS58A,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,PT561,PT562,AR5C,M81,MPT8,M-8,MLP2,LP58B,MLP58A,MPT58,MPT58-LV,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,MPT-III,M-1,M-2,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPS3,M-3,M-6,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,HM-T300,";
+
+        //一次发包大小为 4096 字节;
+        public static string OnePackegIs4096 = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,HT2000,HD2000,XD2000,HY3000,";
+
+        //写用户字库时,一次发包大小为 1024 字节;
+        public static string UserFontOnePackegIs1024 = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,HT2000,HD2000,XD2000,HY3000,";
+
+        //一次发包大小为 1024 字节;
+        public static string OnePackegIs1024 = ",CB5V,PT723C,MPT725,AR5C,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS58A,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,MLP2,MLP58A,LP58B,MPT58,MPT58-LV,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,MPT-III,M-1,M-2,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HY3000,MPS3,M-3,M-6,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,HM-T300,";
+
+        /// <summary>
+        /// This holds the same models as CheckProtocol, except that CheckProtocol also has DP-34.
+        /// They are separate literals, so keep them in step by hand if they are meant to match.
+        /// </summary>
+        public static string DownOpenStatus = ",L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LP58B,SMP-L258,SMP-L380,";
+
+        //带切刀的打印机;
+        public static string HaveCuter = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        /// <summary>
+        /// This is a plain list of names. A model that is absent from it simply fails the
+        /// containment test; nothing throws.
+        /// </summary>
+        public static string CheckProtocol = ",DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LP58B,L-2,L-3,SMP-L258,SMP-L380,";
+
+        //标签纸打印机系列;
+        public static string HLP_SmallLabel = ",KM-100,KM-1100,KM-100HD,KM-100S,KM-100NET,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,HTP-108K,";
+
+        /// <summary>
+        /// KM-118HD, the only entry in DPI300, is also in this list.
+        /// </summary>
+        public static string LPG4_OnlyUSB = ",KM-118,KM-118BT,KM-118HD,";
+
+        //支持 300 DPI 的 LPG4 打印机;
+        public static string DPI300 = ",KM-118HD,";
+
+        //IPS3 协议打印机;
+        public static string IPS3 = ",L-2,AK760,DP-24,HD58,LPQ58,Q21,HY58,L-3,Q31,HY80,";
+
+        //IPS4 协议打印机;
+        public static string IPS4 = ",N41,N41BT,N42S,D21,D31,D31S,DP-34,DL-886A,DL-886AW,DL-886B,DL-886BW,HD80,LPQ80,HY118,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,HY880,DL-820T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-888E,DL-888T,KM-100,KM-1100,KM-100HD,KM-100S,KM-118,KM-118BT,KM-118HD,";
+
+        //IPS5 协议打印机;
+        public static string IPS5 = ",LPQ118,Q41,HY118,HD100,HD300,HT100,D31L,HT300,,HT300R,HLP106S-E,HLP106S-UE,KM-200,KM-200SP,R42,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,KM-218,KM-218BT,KM-218PRE,DL-920T,DL-999D,DL-999T,";
+
+        //IPS7 协议打印机;
+        public static string IPS7 = ",HY3000,HLP106S-PBU,R42,R42D,";
+
+        //IPS8 协议打印机;
+        public static string IPS8 = ",HD2000,";
+
+        //固件版本号长度为 4 的打印机;
+        public static string VersionLength4 = ",L-2,AK760,DP-24,HD58,LPQ58,Q21,L-3,HD80,LPQ80,Q31,LPQ118,Q41,";
+
+        //参数设置为 HLP106B 协议打印机;
+        public static string HLP106B_ParameterSetting = ",LW-888,QR-580,KM-100,KM-100S,KM-100NET,KD-100,L-5,SP2430,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,DL-820T,DL-920T,";
+
+        /// <summary>
+        /// Both names here are also in HLP106B_ParameterSetting. A model can match both lists, so
+        /// the caller's order of tests decides which settings apply.
+        /// </summary>
+        public static string HLP106B_ParameterSetting_NoEthernet = ",DL-820T,DL-920T,";
+
+        //参数设置为 E-II 协议打印机;
+        public static string EII_ParameterSetting = ",MPTEII,M-6,SMP-M250,SM-L200,SM-L204,";
+
+        //参数设置为 E200 协议打印机;
+        public static string E200_ParameterSetting = ",HM-E200,HM-T220,HM-E300,";
+
+        /// <summary>
+        /// Both names here are also in StarProtocol.
+        /// </summary>
+        public static string SM_L300_ParameterSetting = ",SM-L300,SM-L304,";
+
+        //参数设置为 SMP_M240L 协议打印机;
+        public static string SMP_M240L_ParameterSetting = ",SMP-M240L,";
+
+        //参数设置为 N41 协议打印机;
+        public static string N41_ParameterSetting = ",KM-218,KM-218PRE,N41,N41BT,N42S,";
+
+        /// <summary>
+        /// KM-218BT is kept out of N41_ParameterSetting and listed here on its own. Adding it to
+        /// N41_ParameterSetting would make it match both lists.
+        /// </summary>
+        public static string KM218BT_ParameterSetting = ",KM-218BT,";
+
+        //参数设置为 R42 协议打印机;
+        public static string R42_ParameterSetting = ",KM-200,KM-200SP,ELP-188SS,R42,R42D,HY3000,";
+
+        //参数设置为 Lpg4 协议打印机;
+        public static string LPG4_ParameterSetting = ",JT888,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,KM-118,KM-118HD,ELP-168ES,YT102,12080,12086,G42,D45,G42S,G42D,LPG4,HY880,Q56C,";
+
+        /// <summary>
+        /// KM-118BT is absent from LPG4_ParameterSetting, so this list is the only one here that
+        /// covers it.
+        /// </summary>
+        public static string KM118BT_ParameterSetting = ",KM-118BT,";
+
+        /// <summary>
+        /// BEST G42D is not in LPG4_ParameterSetting, but the other names here also appear in other
+        /// parameter-setting lists. Models that match two lists depend on the caller's order of
+        /// tests.
+        /// </summary>
+        public static string LPG4_NoEthernet_ParameterSetting = ",BEST G42D,DL-820T,DL-920T,DL-888D,DL-999D,DL-888T,DL-999T,";
+
+        /// <summary>
+        /// Q56C is also in LPG4_ParameterSetting.
+        /// </summary>
+        public static string LPG4_NoEthernet = ",Q56C,";
+
+        /// <summary>
+        /// DL-888D and DL-999D are also in LPG4_NoEthernet_ParameterSetting. DL-888E is not.
+        /// </summary>
+        public static string LPG4_NoHot = ",DL-888D,DL-999D,DL-888E,";
+
+        //KM-108 协议打印机参数设置;
+        public static string KM108_ParameterSetting = ",KM-108,KM-118C,";
+
+        //KM-108 协议打印机参数带蓝牙;
+        public static string KM108_HasBT = ",D45,D45BT,KM-108BT,";
+
+        /// <summary>
+        /// This list repeats several names. The repeats do not change a containment test, which
+        /// finds a name once or not at all.
+        /// </summary>
+        public static string UseSeagullDriver = ",DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888E,DL-820T,DL-920T,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,L-2,AK760,DP-24,DP-34,DP-44,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,HY58,,HY80,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,HY118,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HY980,YT102,LPG4,HY880,HY880,LPQ118,Q41,HY118,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HT300,,HT300R,HD2000,HY3000,";
+
+        //Coastline 协议打印机设置;
+        public static string COASTLINE_ParameterSetting = ",HTP-108K,";
+
+        /// <summary>
+        /// This holds only HLP106S. HLP106S-E and its variants are listed separately in the next
+        /// list, so a lookup of ",HLP106S," cannot match them.
+        /// </summary>
+        public static string HLP106B_SF_ParameterSetting = ",HLP106S,";
+
+        /// <summary>
+        /// Because every name is wrapped in commas, ",HLP106S," is not found here even though each
+        /// entry begins with HLP106S.
+        /// </summary>
+        public static string HLP106S_UE_ParameterSetting = ",HLP106S-E,HLP106S-UE,HLP106S-PBU,KM-1100,";
+
+        //参数设置为 A300 协议打印机;
+        public static string A300_ParameterSetting = ",KM-300BU,KM-300S,";
+
+        //参数设置为 M601 协议打印机;
+        public static string M601_ParameterSetting = ",ELP-M601,HM-Z3,HM-A300,HM-R300,";
+
+        //参数设置为 T300 协议打印机;
+        public static string T300_ParameterSetting = ",HM-T300,";
+
+        public static string pqzmk = ",TP80BE,SAT23TUSE,RTP-80,POS80FE,";
+
+        //参数设置为 MPT8 协议打印机;
+        public static string MPT8_ParameterSetting = ",M81,MPT8,M-8,";
+
+        //参数设置为 MPS3 协议打印机;
+        public static string MPS3_ParameterSetting = ",MPS3,M-3,";
+
+        //参数设置为 HT 协议打印机;
+        public static string HT_ParameterSetting = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,";
+
+        public static string tyghbn = ",TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+
+        //参数设置为 HD100 协议打印机;
+        public static string HD100_ParameterSetting = ",HD100,HD300,HD2000,";
+
+        /// <summary>
+        /// HD2000 is also in HD100_ParameterSetting. A model in both lists gets whichever list the
+        /// caller tests first.
+        /// </summary>
+        public static string HD100_ParameterSetting_HD2000 = ",HD2000,";
+
+        /// <summary>
+        /// A list made of a single comma holds no model names. A lookup of any non-empty
+        /// comma-wrapped name fails against it.
+        /// </summary>
+        public static string HD_ParameterSetting = ",";
+
+        //参数设置为 DL801 协议打印机;
+        public static string DL_801_ParameterSetting = ",FFSPB000,TP-400,TP80B,POS80F,DL-801P,";
+
+        public static string xkcieno = ",TP80BE,SAT23TUSE,RTP-80,POS80FE,";
+
+        //参数设置为 DL_581 协议打印机;
+        public static string DL_581_ParameterSetting = ",TP582G,TP582,POS58C,DL-581P,DL-581PW,";
+
+        //参数设置为 DL-888B 协议打印机;
+        public static string DL_888CParameterSetting = ",DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888E,";
+
+        //参数设置为 HD5880 协议打印机;
+        public static string HD5880_ParameterSetting = ",HD58,HD80,";
+
+        /// <summary>
+        /// The only content here is a model list. Nothing beyond the names themselves is shown.
+        /// </summary>
+        public static string k8f5s3x1 = ",D45BT,KM-108BT,KM-118BT,KM-218BT,A300,D31S,TP80A,TP80AB,HT100,D31L,HT130,HT300,,HT300R,HT330,HD100,HD130,HD300,HD330,HM-E200,HM-E300,HM-T220,HM-T320,";
+        /// <summary>
+        /// This holds many of the TP_Serial names, plus TP80A and TP80AB. It is written out in full
+        /// rather than built from TP_Serial, so changes to TP_Serial do not reach it.
+        /// </summary>
+        public static string TP80_ParameterSetting = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,SMP-R381,SMP-R385,SMP-R386,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,";
+        /// <summary>
+        /// Every name here is also in TP80_ParameterSetting.
+        /// </summary>
+        public static string TP80CC_ParameterSetting = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,KP806PLUS,POS80A,";
+        /// <summary>
+        /// KP806PLUS is also in TP80_ParameterSetting and TP80CC_ParameterSetting.
+        /// </summary>
+        public static string TP80TakePaperUseGDS = ",KP806PLUS,";
+        public static string Font_Web = ",TP80BE,SAT23TUSE,RTP-80,";
+        public static string HS_B_ParameterSetting = ",PM251,PM271,";
+        public static string HS_B_381_ParameterSetting = ",PM381,";
+        /// <summary>
+        /// D21 and D31 are also in IPS4 and LPG4-related lists, so a model can match several of
+        /// these lists at once.
+        /// </summary>
+        public static string D21_ParameterSetting = ",D21,D31,";
+        public static string DL886_ParameterSetting = ",DL-886A,DL-886B,";
+        public static string k873hv629 = ",HM-A300S,";
+        public static string DL886W_ParameterSetting = ",DL-886AW,DL-886BW,";
+        public static string FJ_ParameterSetting = ",K144HS0,";
+        public static string Protech_ParameterSetting = ",PDAC-9100,";
+        public static string PPTII_A_COM_ParameterSetting = ",PPTII-A(COM),SAT15TUS,";
+        /// <summary>
+        /// HLP106_Serial is used again below, in NIsbtnHardwareInfo and the TSC_Get lists. Those
+        /// copies are taken once, when the type initializes, so a later change to this field does
+        /// not reach them.
+        /// </summary>
+        public static string HLP106_Serial = ",LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100S,KM-100NET,HTP-108K,SP2430,L-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+        /// <summary>
+        /// This is almost the same as HLP106_Serial, but each is its own literal, so one can be
+        /// edited without the other.
+        /// </summary>
+        public static string HLP106B_Serial = ",LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,KM-100NET,HTP-108K,L-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+        public static string StarProtocol = ",MPTEII,M-6,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,";
+        public static string PPTII_Serial = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,POS58A,,MPT58-LV,HKA57,";
+        /// <summary>
+        /// LPQ_Serial is reused by IsbtnSetSecretKey, IsbtnU and the TSC_Get lists. Those fields
+        /// are built from whatever value it holds at type initialization.
+        /// </summary>
+        public static string LPQ_Serial = ",DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,L-2,L-3,SMP-L258,SMP-L380,";
+        /// <summary>
+        /// Fields declared further down are built from TP_Serial. C# runs static field initializers
+        /// in textual order, so TP_Serial must stay declared above every field that uses it;
+        /// otherwise those fields would see null when they are built.
+        /// </summary>
+        public static string TP_Serial = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,";
+        /// <summary>
+        /// This matches TP_Serial minus several TP805L-family names. It is a separate literal, so
+        /// changes to TP_Serial do not carry over.
+        /// </summary>
+        public static string TP_Serial_No805L = ",UNTP18,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,";
+        public static string TP582_Serial = ",TP582,";
+        public static string TP582G_Serial = ",TP582G,";
+        public static string gakgsi = ",DT-230,";
+        public static string TP80B_Serial = ",TP80B,";
+        public static string KP806_Serial = ",KP806,";
+        public static string YivMox2 = ",HM-A300S,TP80BE,SAT23TUSE,RTP-80,";
+        public static string YivDFUMox2 = ",HM-A300S,";
+        public static string jhciSize72 = ",HM-A300S,TP80BE,SAT23TUSE,RTP-80,";
+        public static string KP806PLUS_Serial = ",KP806PLUS,";
+        public static string TP801_Serial = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,";
+        public static string TP803_Serial = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,POS80A,SMP-R381,MAX80III,JZ-PT350,STEP-5e,";
+        public static string TP805_Serial = ",PT72A,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,POS80B,SMP-R385,MAX80I,HKA80,DT-210,WT-810,ELGIN i7,TP80A,TP80AB,";
+        public static string TP805L_Serial = ",PT72A,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,";
+        public static string TP806_Serial = ",WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80C,JZ-PT250,DT-230,ZUMA 310D,SMP-R386,ELGIN i9,MAX80II,WT-820,STEP-5,";
+        public static string TP808_Serial = ",TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+        public static string sogasisidi = ",TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+        public static string PPD_Serial = ",PPD3,";
+        public static string mwub3s = ",N41BT,N42S,";
+        public static string MLP2_Serial = ",MLP2,M-5,";
+        /// <summary>
+        /// The literal ends with a comma and TP_Serial starts with one, so the joined string has
+        /// ",," at the seam. Every name on both sides still stays comma-wrapped.
+        /// </summary>
+        public static string LPT_Read_Support_Series = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,POS58A,,MPT58-LV,HKA57," + TP_Serial;
+        /// <summary>
+        /// Everything here is a ribbon-related name list. It is independent of HLP106_Serial even
+        /// though the two overlap.
+        /// </summary>
+        public static string HaveRibbon = ",JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,HLP106B,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,KM-100,KM-1100,KM-100HD,HTP-108K,DL-820T,DL-920T,";
+        public static string MPT8_Serial = ",AR5C,M81,MPT8,M-8,";
+        public static string MPT_II_Serial = ",MLP2,M-5,";
+        public static string MPT_II_LV_Serial = ",MLP2,M-5,";
+        public static string R42_KM200_Serial = ",KM-200,KM-200SP,ELP-188SS,";
+        public static string PPD3_Serial = ",PPD3,";
+        public static string PT561_Serial = ",SM-L300,SM-L304,";
+        public static string SM_S = ",LTP04347,PT483CB1,";
+
+        //Deli 打印机;
+        public static string Deli_POS = ",FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,";
+
+        public static string PAT_POS = ",PAT-120,MP-3310,";
+        /// <summary>
+        /// This holds no models, like the other single-comma lists.
+        /// </summary>
+        public static string OA6Cut = ",";
+        public static string AnQing = ",RIPACPRINT,";
+        public static string C11 = ",TP582G,TP582,POS58C,FFSPB000,TP-400,TP80B,POS80F,";
+        public static string MPT_III_Status = ",MPT-II,MPTII-LV,MPT-II(BT4.0),MPT-III,M-1,M-2,";
+        public static string NoABICOMP = ",MPT725,";
+        /// <summary>
+        /// The content is identical to c4, OnePackegIs4096 and UserFontOnePackegIs1024, but each is
+        /// its own literal.
+        /// </summary>
+        public static string HTHD_Serial = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,HT2000,HD2000,XD2000,HY3000,";
+        public static string totalImageSpace256 = ",";
+        /// <summary>
+        /// totalImageSpace256 above is empty, so none of these models can also match it.
+        /// </summary>
+        public static string totalImageSpace512 = ",ELGIN i9,PAT-120,MP-3310,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,POS80D,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,";
+        public static string ImageWidthGet = ",";
+        public static string ImageWidth384 = ",";
+        public static string ImageWidth576 = ",PAT-120,";
+        public static string ImageHeight384 = ",";
+        public static string ImageSize35KB = ",";
+        public static string ImageSize40KB = ",TP806,SAT38TUSE,FFSP6U02+,";
+        public static string ImageSize120KB = ",PAT-120,";
+        public static string DeliLabelPrinter = ",DL-886A,DL-886AW,DL-886B,DL-886BW,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,DL-825T,";
+        public static string DeliPrinter_Date = ",DL-888E,";
+        public static string NIsAutoReturnStatus = ",MAX 58,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,L-2,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LP58B,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MPT58-LV,SMP-L258,SMP-L380,HKA57,MPD2,SMP-M240,SMP-M240L,MPS3,M-3,MPT-II,MPTII-LV,";
+        public static string NIsHaveConnectTestPrinterList = ",KM-300BU,KM-300S,L-2,AK760,DP-24,DP-34,DP-44,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,LP58B,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,KM-100,KM-1100,KM-100HD,KM-100S,HTP-108K,ELP-108ES,HT300,,HT300R,HY980,HLP106A,LW-888,QR-580,SMP-L258,SMP-L380,SP2430,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,";
+        public static string PSHLP106 = ",HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,KM-100NET,HTP-108K,DL-820T,DL-920T,";
+        public static string NIsbtnManageImage = ",CB5V,PT561,DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,KT312,PT723C,MPT725,HM-E200,HM-T220,HM-E300,MPD2,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,POS58A,,HKA57,SMP-M240,MPS3,M-3,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,LP58B,MLP58A,MPT58-LV,KM-100,KM-1100,KM-100HD,ELP-108ES,HTP-108K,HLP106B,HT300,,HT300R,HY980,HLP106A,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,SMP-L258,SMP-L380,L-2,L-3,AR5C,M81,MPT8,M-8,MLP2,M-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,";
+        public static string NIsbtnDownloadImageFMode = ",PT561,PAT-120,ELGIN i9,ELGIN i7,DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,MPD2,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SM-L200,SM-L300,SM-L304,SM-L204,KM-100,KM-1100,KM-100HD,HTP-108K,HLP106B,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,MLP2,M-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,";
+        /// <summary>
+        /// This relies on HTHD_Serial being declared above it. The leading comma of HTHD_Serial
+        /// produces ",," after LP58B, which leaves every name comma-wrapped.
+        /// </summary>
+        public static string NIsbtnFontDownload = ",PAT-120,MPD2,LP58B," + HTHD_Serial;
+        public static string IsbtnFontDownload_COMNot = ",PM251,PM271,PM381,";
+        public static string IsbtnFontDownload_Vector = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,HD2000,XT100,XT130,XT300,XT330,XD100,,XD130,XD300,XD330,";
+        public static string NIsbtnCodePageSetting = ",TP80BE,SAT23TUSE,RTP-80,POS80FE,PAT-120,MPD2,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,LP58B,KM-100,KM-1100,KM-100HD,HTP-108K,HLP106B,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,KM-300BU,KM-300S,";
+        public static string IsbtnCodePageSettingA = ",RIPACPRINT,";
+        public static string IsbtnCodePageSetting_Read = ",PAT-120,";
+        /// <summary>
+        /// This is built from TP80_ParameterSetting, Deli_POS and SM_S, each of which ends with a
+        /// comma, so the names stay separated at the joins. All three must be declared above this
+        /// line, because static initializers run in textual order.
+        /// </summary>
+        public static string IsbtnParameterSetting = TP80_ParameterSetting + Deli_POS + SM_S + ",TP80BE,SAT23TUSE,RTP-80,POS80FE,PDAC-9100,MPT725,K144HS0,PM251,PM271,PM381,RIPACPRINT,PAT-120,MP-3310,MPD2,DP-24,DP-34,AK760,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,SMP-M240,SMP-M240L,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,HM-E200,HM-T220,HM-E300,MLP2,MPS3,M-3,MPT-II,MPT-II(BT4.0),MPTII-LV,MPT-III,M-1,M-2,AR5C,M81,MPT8,M-8,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,L-2,L-3,M-5,M-6,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,MLP58A,LP58B,HKA57,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,KM-300BU,KM-300S,";
+
+        public static string CommandTestQueryBuffSize = ",PAT-120,";
+
+        /// <summary>
+        /// This holds no models, so its containment test always fails.
+        /// </summary>
+        public static string HLP_NIsbtnParameterSetting = ",";
+
+        public static string HLP_NIsbtnPrintConfigInfo = ",";
+
+        public static string HLP_NIsbtnFactorySetting = ",";
+
+        public static string HLP_IsbtnTempletManage = ",HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,";
+
+        public static string HLP_NIsbtnStartLearn = ",DP-24,DP-34,AK760,DP-24,HD58,LPQ58,Q21,HY58,HD80,LPQ80,Q31,HY80,L-2,L-3,SMP-L258,SMP-L380,";
+
+        public static string HLP_IsbtnBlockPrint = ",KM-100,KM-1100,KM-100HD,KM-100S,KM-118,KM-118BT,KM-118HD,KM-200,KM-200SP,KM-300BU,KM-300S,";
+
+        public static string HLP_NIsbtnIDSN = ",";
+
+        public static string HLP_NIsbtnPrintText = ",";
+
+        public static string HLP_NIsbtnCLSLearnFlag = ",";
+        public static string HLP_NIsGetPrinterDriverVersion = ",KM-300BU,KM-300S,";
+
+        /// <summary>
+        /// Strings cannot be changed in place, but the field can be reassigned. Reassigning
+        /// Deli_POS after initialization does not change this field, which keeps the value copied
+        /// at type initialization.
+        /// </summary>
+        public static string NIsbtnDFU = Deli_POS;
+
+        public static string a1 = ",KM-1100,";
+
+        /// <summary>
+        /// This is a flat list written out in full. It shares names with TP_Serial but is not
+        /// derived from it.
+        /// </summary>
+        public static string IsbtnBarcodeTest = ",UNTP18,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,WTP-300,FFSP6U01+,FFSP6X03+,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,TP80A,TP80AB,JZ-PT250,JZ-PT350,YT102,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,POS80A,POS80B,POS80C,POS58A,M-1,M-2,M-6,MPT58-LV,HKA80,STEP-5,STEP-5e,MPT-III,MPS3,M-3,";
+        public static string BarcodeTestDelay2Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+
+        public static string IsbtnCharacterTest = ",KT312,RIPACPRINT,UNTP18,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,PAT-120,MP-3310,WTP-300,FFSP6U01+,FFSP6X03+,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,TP80A,TP80AB,JZ-PT250,JZ-PT350,YT102,SMP-R381,SMP-R385,SMP-R386,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MPTEII,HM-E200,HM-T220,HM-E300,POS80A,POS80B,POS80C,M-2,M-6,MLP58A,HKA80,STEP-5,STEP-5e,MPT-III,";
+
+        public static string CharacterTestDelay3Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+
+        /// <summary>
+        /// Some names appear twice, such as YT102. A containment test is unaffected by repeats.
+        /// </summary>
+        public static string IsbtnBlockPrint = ",KT312,PT723C,MPT725,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,POS80A,POS80B,POS80C,POS58A,L-2,L-3,M-1,M-2,M-6,M-8,MLP58A,LP58B,MPT58-LV,HKA80,STEP-5,STEP-5e,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPT-III,MPS3,M-3,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,KM-300BU,KM-300S,";
+        public static string OIsbtnBlockPrint = ",LP58B,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,L-2,L-3,SMP-L258,SMP-L380,";
+        public static string BlockPrintDelay2Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+
+        public static string IsbtnPrintConfigInfo = ",CB5V,KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350,DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,SMP-R381,SMP-R385,SMP-R386,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MPTEII,HM-E200,HM-T220,HM-E300,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,POS80A,POS80B,POS80C,M-2,M-6,M-8,MLP58A,LP58B,HKA80,STEP-5,STEP-5e,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPT-III,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,KM-300BU,KM-300S,";
+        public static string PrintConfigInfoDelay3Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+        public static string MPTPrintConfigInfo = ",MPT-II,MPT-II(BT4.0),MPTII-LV,M-1,M-2,";
+
+        public static string bkihf8g4 = ",CB5V,";
+        public static string IsbtnCutPaper10Times = ",LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        //工厂测试的半切次数，或全切次数;
+        public static string IsbtnHalfCutTest = ",TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,K144HS0,RIPACPRINT,CAPD347,TP-6030,PAT-120,MP-3310,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+        /// <summary>
+        /// This shares its first part with IsbtnHalfCutTest but also has KT312 and MPT725, which
+        /// the half-cut list lacks.
+        /// </summary>
+        public static string IsbtnFullCutTest = ",TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,KT312,MPT725,K144HS0,RIPACPRINT,CAPD347,TP-6030,PAT-120,MP-3310,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+        public static string CutterTestDelay10Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+
+        //工厂测试的钱箱测试;
+        public static string NIsbtnMonyBoxTest1 = ",TP80A,TP80AB,PPD3,CB5V,PT561,DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,CAPD347,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,LTP04347,PT483CB1,KT312,PT723C,MPT725,MPD2,SMP-M240,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MLP2,MPS3,M-3,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,M-1,M-2,M-5,M-6,M-8,MLP58A,MPT58-LV,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,HM-E200,HM-T220,HM-E300,";
+        /// <summary>
+        /// This differs from NIsbtnMonyBoxTest1 only in which names it includes. For example,
+        /// K144HS0 is here and not in the first list.
+        /// </summary>
+        public static string NIsbtnMonyBoxTest2 = ",TP80A,TP80AB,PPD3,CB5V,PT561,DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,KT312,PT723C,MPT725,K144HS0,CAPD347,LTP04347,PT483CB1,MPD2,SMP-M240,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MLP2,MPS3,M-3,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,M-1,M-2,M-5,M-6,M-8,MLP58A,MPT58-LV,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,HM-E200,HM-T220,HM-E300,";
+        public static string IsbtnMoneyBoxTest = ",TP80A,TP80AB,LTP04347,PT483CB1,FFSPB000,TP-400,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,";
+        public static string PATMoneyBoxTest = ",PAT-120,";
+
+        public static string IsbtnCodePageTest = ",RIPACPRINT,UNTP18,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,TP-6030,PAT-120,MP-3310,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,WTP-300,FFSP6U01+,FFSP6X03+,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,TP80A,TP80AB,JZ-PT250,JZ-PT350,YT102,SATMR2,TM-58L,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MPTEII,HM-E200,HM-T220,HM-E300,POS80A,POS80B,POS80C,POS58A,M-2,M-6,HKA80,STEP-5,STEP-5e,MPT-III,";
+        public static string CodePageTestDelay9Second = ",TP806,SAT38TUSE,FFSP6U02+,PAT-120,";
+
+        /// <summary>
+        /// The literal begins "K144HS0," with no leading comma. It depends on Deli_POS ending with
+        /// a comma so that K144HS0 stays comma-wrapped. AnQing, SM_S and Deli_POS must all be
+        /// declared above this line.
+        /// </summary>
+        public static string CodepageSave = AnQing + SM_S + Deli_POS + "K144HS0,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string NIsbtnPrinterStatus = ",MPD2,MLP58A,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,KM-100,KM-1100,KM-100HD,HTP-108K,LW-888,QR-580,AR5C,M81,MPT8,M-8,MLP2,M-5,KM-200,KM-200SP,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,SMP-M240,SMP-M240L,MPS3,M-3,MPT-II,MPTII-LV,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,";
+        public static string NIsbtnPrintText = ",HLP106S-E,HLP106S-UE,HLP106S-PBU,";
+
+        /// <summary>
+        /// TP_Serial and TP_Serial_No805L end with commas, and the appended literal starts directly
+        /// with K144HS0, which keeps every boundary intact. The overlapping names appear twice,
+        /// which a containment test ignores.
+        /// </summary>
+        public static string Isbtn2DCodeTest = TP_Serial + TP_Serial_No805L + "K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,PAT-120,MP-3310,";
+
+        /// <summary>
+        /// This is the same value as TP_Serial_No805L, read when the type initializes.
+        /// </summary>
+        public static string IsbtnPrintConfigCKSum = TP_Serial_No805L;
+        public static string IsbtnPrintReceipt = ",ELGIN i9,ELGIN i7,";
+
+        public static string bi7cgju2 = ",HT300R,";
+
+        public static string IsbtnCP723 = ",PT723C,";
+        public static string IsbtnGCDS = ",LTP04347,PT483CB1,";
+        public static string qmd = ",PAT-120,MP-3310,";
+
+        public static string IsbtnSetingAD = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,Vline80,P35,MPRINT G80i,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,SAT38TUSE,FFSP6U02+,TP-800,TP-900,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string IsbtnSetingAD_NoPaperNearEnd = ",DT-210,DT-230,K144HS0,POS80BL,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,FFKP6E01+,KP806,KP806PLUS,";
+
+        //设置新蜂鸣器音量协议;
+        public static string IsbtnSetingAD_NewBuzzerVolume = ",TP801,TP805,TP805L,TP806,TP806L,TP808,TP809,";
+        /// <summary>
+        /// This is built as a literal followed by HLP106_Serial, which must be declared above this
+        /// line.
+        /// </summary>
+        public static string NIsbtnHardwareInfo = ",PM251,PM271,PM381,FFSPB000,TP-400,TP80B,POS80F,KT312,PT723C,MPT725,MPD2,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,POS58A,,LP58B,MLP58A,MPT58-LV,HKA57,DP-24,DP-34,AK760,L-2,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,L-3,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,M-6,HM-E200,HM-T220,HM-E300,MPS3,M-3,MPT-II,MPT-II(BT4.0),SMP-M240L,MPTII-LV,AR5C,M81,MPT8,M-8,MLP2,M-5,ELP-M601,KM-300BU,KM-300S,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300," + HLP106_Serial;
+
+        public static string NIsButtonIDSN = ",MPD2,SMP-M240,SMP-M240L,MPS3,M-3,MPT-II,MPTII-LV,HLP106S-E,HLP106S-UE,HLP106S-PBU,";
+        public static string NIsbtnIDSN = ",MPD2,";
+        public static string IsbtnRFID = ",AR5C,M81,MPT8,M-8,";
+
+        public static string sk7tn = ",TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+
+        public static string IsbtnDLEV = ",HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,";
+
+        public static string IsbtnSellPrint = ",ELGIN i9,ELGIN i7,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string IsbtnLabelStyleSetting = ",ELGIN i9,ELGIN i7,";
+        public static string l0v3 = ",TP80A,TP80AB,";
+
+        public static string IsbtnDIPSetting = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string DIPNoBlackMark = ",KP806,TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+
+        //--------------设置纸宽打印机的列表---------
+        public static string IsbtnSetPaperWidth = ",PDAC-9100,PM381,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,POS80BL,TP-6030,MP-3310,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,";
+
+        //--------------设置网口打印机的列表---------
+        public static string IsbtnEthernetSetting = ",ELGIN i9,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),MAX 58,POS58A,,TM-58L,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string cvfgwe = ",HM-E200,HM-T220,";
+
+        public static string IsbtnStartLearn = ",LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+        public static string IsbtnCLSLearnFlag = ",KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+        public static string o5by9 = ",TP80A,TP80AB,";
+
+        public static string IsbtnMaintenanceCounter = ",SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,M-6,HM-E200,HM-T220,HM-E300,HM-A300,HM-R300,HM-A300S,";
+
+        public static string IsbtnClearMaintenanceCounter = ",RIPACPRINT,";
+
+        public static string IsGDS = ",HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,HD2000,HY3000,";
+
+        public static string KeyCMD = ",HM-A300S,TP80BE,SAT23TUSE,RTP-80,POS80FE,";
+
+        //下载网页功能的打印机列表;
+        public static string IsbtnDownloadWebPage = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,TP80BE,SAT23TUSE,RTP-80,";
+
+        //USB 设置可以设置的打印机列表;
+        public static string IsbtnUSBSetting = ",PAT-120,PDAC-9100,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,TP-6030,MP-3310,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,KP806PLUS,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,P36,TP806,TP806L,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,ELGIN i7,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,RIPACPRINT,";
+
+        public static string IsUSBSetRead372000 = ",PDAC-9100,";
+
+        public static string mb7fgjd = ",TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,TP80BE,SAT23TUSE,RTP-80,";
+
+        /// <summary>
+        /// This copies StarProtocol at type initialization. Later reassignment of StarProtocol does
+        /// not reach this field.
+        /// </summary>
+        public static string IsbtnSetManufactureID = StarProtocol;
+        public static string IsbtnBlackMarkSetting = ",PM381,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string NewBlackMarkSetting = ",KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,";
+        public static string ahahaha = ",KP806,";
+
+        //工厂设置界面的所有型号;
+        public static string IsbtnFactorySetting = TP_Serial;
+
+        public static string IsbtnFactorySetting_NoFact = ",MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,FFSPB000,TP80B,POS80F,DL-801P,TP582G,TP582,POS58C,DL-581P,DL-581PW,PM251,PM271,PM381,PAT-120,PDAC-9100,KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,KM-100NET,HTP-108K,SP2430,L-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+
+        /// <summary>
+        /// This copies LPQ_Serial at type initialization.
+        /// </summary>
+        public static string IsbtnSetSecretKey = LPQ_Serial;
+
+        public static string bivheq = ",JZ-PT250,";
+        public static string IsbtnSetManufactureDate = ",KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,DL-888E,";
+
+        //用户升级按钮可用的打印机列表
+        public static string IsbtnU = ",LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-100S,KM-100NET,HTP-108K,SP2430,L-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000," + LPQ_Serial;
+
+        /// <summary>
+        /// This copies EII_ParameterSetting at type initialization.
+        /// </summary>
+        public static string IsbtnStandby = EII_ParameterSetting;
+        public static string cbbaur = ",TP80AB,";
+
+        public static string IsbtnTempletManage = ",KM-300BU,KM-300S,";
+
+        public static string IsbtnPrintBTName = ",HLP106S-E,HLP106S-UE,HLP106S-PBU,";
+
+        public static string IsbtnChangeTO = ",HLP106S-E,HLP106S-UE,HLP106S-PBU,";
+        public static string euwix = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,POS80A,POS80B,POS80C,JZ-PT250,JZ-PT350,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,TP80A,TP80AB,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string IsbtnDLDefaultPrint = ",HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,";
+
+        public static string IsbtnGeneralDL = ",HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,HD2000,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,";
+
+        //725 打印机工厂参数列表;
+        public static string IsbtnMPT725ParaSet = ",KT312,PT723C,MPT725,";
+
+        public static string IsbtnSetTPBT = ",UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,AG85L,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,WTP-300,FFSP6U01+,FFSP6X03+,TP582,POS58C,DL-581PW,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80A,POS80B,POS80C,TP80AB,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,SMP-R381,SMP-R385,SMP-R386,ELGIN i9,MAX80X,HKA80,STEP-5,STEP-5e,";
+
+        public static string kongkam = ",HM-A300S,";
+
+        //设置 MAC 地址按钮;
+        public static string IsbtnSetEthernetMAC = ",HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,KM-100HD,";
+
+        //打印机 CRC 校验列表;
+        public static string IsbtnCheckCRC = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SATMR2,TM-58L,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SMP-L258,SMP-L380,SM-L200,SM-L300,SM-L304,SM-L204,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MLP2,MPD2,MPT-II,MPT-II(BT4.0),MPTEII,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,AR5C,M81,MPT8,POS80A,POS80B,POS80C,POS58A,L-2,L-3,M-1,M-2,M-5,M-6,M-8,MLP58A,LP58B,MPT58-LV,HKA80,STEP-5,STEP-5e,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPT-III,MPS3,M-3,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T300,KM-300BU,KM-300S,";
+
+        //设置打印头长度列表;
+        public static string IsbtnHeadLength = ",RIPACPRINT,CAPD347,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,TP80A,TP80AB,JZ-PT250,JZ-PT350,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,LPQ58,Q21,HY58,DL-886B,DL-886BW,HD80,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,SATMR2,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SMP-L258,SMP-L380,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S-E,LW-888,QR-580,KM-100,KM-100HD,HTP-108K,AR5C,M81,MPT8,POS80A,POS80B,POS80C,POS58A,L-2,L-3,M-1,M-2,M-5,M-6,M-8,MLP58A,LP58B,MPT58-LV,HKA80,STEP-5,STEP-5e,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,MPT-III,MPS3,M-3,";
+
+        public static string IsbtnTP_Wifi_Set = ",TP806,";
+
+        public static string IsbtnOpenUSB = ",K144HS0,";
+
+        public static string IsbtnFrontLearn = ",DL-888E,N41,N41BT,N42S,";
+
+        public static string IsbtnClearDataWhenError = ",K144HS0,";
+
+        public static string s8c7e2k9n0 = ",DL-581P,DL-581PW,DL-801P,DL-886A,DL-886AW,DL-886B,DL-886BW,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,DL-825T,KM-100,KM-1100,KM-100S,KM-100HD,KM-108,KM-118C,KM-118,KM-118BT,KM-118HD,KM-200,KM-200SP,KM-218,KM-218BT,KM-218PRE,KM-300BU,KM-300S,";
+
+        public static string IsbtnSelectProgramLanguage = ",HM-E200,HM-T220,HM-E300,";
+
+        public static string ibCDP = ",KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,";
+
+        public static string IsbtnOnly80 = ",LTP04347,PT483CB1,";
+
+        public static string ibPCCC = ",PDAC-9100,K144HS0,PT72A,FFSP5U01+,RW973,P31,TP801,JPOS873,P35,MPRINT G80,TP805,Vline80,TP-6030,MP-3310,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,FFKP6E01+,POS80B,SMP-R385,MAX80I,HKA80,DT-210,WT-810,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,DL-801P,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80C,DT-230,ZUMA 310D,SMP-R386,ELGIN i9,MAX80II,WT-820,STEP-5,MPRINT G80i,MPRINT G80i,TP805L,TP806L,PP-82,AG85L,JZ-PT250,JZ-PT350,TP-6030,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,POS80A,POS80B,POS80C,";
+
+        public static string IsOnlyCover = ",JZ-PT250,MPRINT G80,TP805,Vline80,P31,TP801,JPOS873,POS80A,POS80B,TP-800,TP806,SAT38TUSE,FFSP6U01+,FFSP6X03+,FFSP6U02+,P36,POS80C,";
+
+        public static string IsOnlyFullCover = ",PDAC-9100,ELGIN i9,K144HS0,P35,";
+
+        public static string IsbtnSDPH = ",LPG4,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,";
+
+        public static string IsbtnDevicePara = ",E210_C,WTP-800,PR-7120,SPRINT,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,";
+
+        /// <summary>
+        /// This holds no model names. The only text between its commas is empty.
+        /// </summary>
+        public static string IsbtnAraric = ",,";
+        public static string c1 = ",K144HS0,";
+        /// <summary>
+        /// This holds no model names.
+        /// </summary>
+        public static string c2 = ",,";
+
+        public static string IsbtnSetLanguageMode = ",RIPACPRINT,";
+
+        public static string IsbtnChangeHead = ",N41,N41BT,N42S,";
+
+        public static string IsbtnBRPrinterSetting = ",PAT-120,";
+        public static string ci7e9sw2 = ",PDAC-9100,";
+
+        public static string IsbtnDomainSetting = ",TP582G,";
+        public static string kidks93d = ",D31S,";
+
+        public static string IsbtnSetPrintDirection = ",TP85,";
+        public static string jc8mshc = ",SM-L200,SM-L204,SM-L300,SM-L304,";
+        public static string IsbtnSetLineDot = ",PDAC-9100,";
+
+        //设置蓝牙功能按钮参数列表;
+        public static string IsbtnSetBTFunction = ",N41BT,N42S,TP80AB,TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,,D45BT,HM-A300,HM-R300,HM-A300S,DL-886AW,DL-886BW,,HT100,D31S,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,KM-218BT,";
+
+        //设置蓝牙功能按钮参数列表使用 GDS 指令发送的打印机列表;
+        public static string IsbtnSetBTFunctionUseGDS = ",N41BT,N42S,TP80AB,TP-6030,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,,D31S,D45BT,DL-886AW,DL-886BW,,HT100,D31L,HT130,HT300,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,KM-218BT,";
+
+        //使用 RS 蓝牙设置的打印机列表;
+        public static string IsbtnSetBTFunctionRS = ",HT100,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,D45BT,D31L,D31S,KM-218BT,";
+
+        public static string IsbtnBTWifiSwitch = ",TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,";
+        public static string PW492 = ",MPTEII,SMP-M250,SM-L200,SM-L204,";
+
+        //设置蓝牙 MAC 的打印机列表;
+        public static string BTMACAddress = ",MPTEII,SMP-M250,SM-L200,SM-L204,";
+
+        public static string LockPrinterName = ",KT312,PT723C,MPT725,";
+
+        public static string IsProgramType = ",HM-A300,HM-R300,HM-A300S,";
+        public static string c3 = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,DL-581P,DL-581PW,PICCO,MAX 58,POS58A,,MPT58-LV,HKA57,";
+        public static string c4 = ",HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HD100,HD130,HD300,HD330,HT2000,HD2000,XD2000,HY3000,";
+        public static string c5 = ",N41,N41BT,N42S,G42S,HM-A300,";
+
+        public static string MPT725CutCMD = ",MPT725,";
+        public static string CutCMD_TP808 = ",TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,";
+        public static string CutCMD_MPT725 = ",KT312,PT723C,MPT725,";
+        public static string CutCMD_K144HSO = ",K144HS0,";
+
+        public static string HaveTwoProtocol = ",DP-24,DP-34,AK760,DP-24,LPQ58,Q21,HY58,LPQ80,Q31,HY80,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,LP58B,L-2,L-3,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,SMP-L258,SMP-L380,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,";
+
+        //TSC 新版 DFU 使用的打印机;
+        public static string TSC_DFU_Command = ",DL-886A,DL-886AW,DL-886B,DL-886BW,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,KM-118,KM-118BT,KM-118HD,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-100S,SP2430,L-5,ELP-108ES,ELP-168ES,HTP-108K,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,HM-Z3,HM-A300,HM-R300,HM-A300S,KM-300BU,KM-300S,";
+        /// <summary>
+        /// Both parts are concatenated when the type initializes. HLP106_Serial and LPQ_Serial must
+        /// be declared above this line.
+        /// </summary>
+        public static string TSC_GetJourney_Command = HLP106_Serial + LPQ_Serial;
+        /// <summary>
+        /// The appended "KM-300BU,KM-300S," has no leading comma. It depends on LPQ_Serial ending
+        /// with a comma so that KM-300BU stays comma-wrapped.
+        /// </summary>
+        public static string TSC_GetVersion_Command = HLP106_Serial + LPQ_Serial + "KM-300BU,KM-300S,";
+
+        //ESC 指令集的打印机列表;
+        public static string ESC_PrinterList = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,CB5V,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+," +
+            "WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350," + "SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,PICCO,MAX 58,,HKA57,SMP-R381,SMP-R385,SMP-R386,SMP-M240,SMP-M250,SMP-L258,SMP-L380,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,MLP2,MPD2,MPT-II,MPT-II(BT4.0),HM-E200,HM-T220,HM-E300,SMP-M240L,MPTII-LV,AR5C,M81,MPT8,POS80A,POS80B,POS80C,POS58A,M-1,M-2,M-5,M-6,M-8,MLP58A,LP58B,MPT58-LV,HKA80,STEP-5,STEP-5e,MPT-III,MPS3,M-3,";
+
+        //TSPL 指令集的打印机列表;
+        public static string TSPL_PrinterList = ",DL-886A,DL-886AW,HD58,DL-886B,DL-886BW,HD80,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,LW-888,QR-580,KM-100,KM-100HD,HTP-108K,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,KM-300BU,KM-300S,";
+
+        //CPCL 指令集的打印机列表;
+        public static string CPCL_PrinterList = ",HM-T300,ELP-M601,HM-Z3,HM-A300,HM-R300,HM-A300S,HM-T3,";
+
+        //ZPL 指令集的打印机列表;
+        public static string ZPL_PrinterList = ",HLP106S-E,HLP106S-UE,HLP106S-PBU,KM-1100,";
+
+        //支持打印 PDF417 的打印机列表;
+        public static string CapPDF417 = ",KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,UNTP18,PT72A,WFE-300,FFSP1000+,FFSP1U01+,FFSP1U02+,RW873,P31,TP801,JPOS873,FFSP5U01+,RW973,P35,MPRINT G80,TP805,Vline80,P35,MPRINT G80i,TP805L,TP80BE,SAT23TUSE,RTP-80,POS80FE,TP806L,PP-82,AG85L,POS80BL,TP-6030,PAT-120,MP-3310,PM251,PM271,PM381,WTP-800,PR-7120,SPRINT,PDAC-9100,TP808,CBX-POS808,SATQ10BT,SATQ10USE,DPT200-URE-BK,BRITETO650,FFSP8U01+,VT400,TP85,POS80D,KP806,FFKP6E01+,WTP-300,FFSP6U01+,FFSP6X03+,FFSPB000,TP-400,TP80B,POS80F,DL-801P,KP806PLUS,P36,TP806,SAT38TUSE,FFSP6U02+,TP-800,TP-900,TP809,Endura RP32USE,TP90,FFSP9U01+,VER92,WIN92PT,BP-250,RP-809,POS80E,PPD3,ELGIN i9,ELGIN i7,TP80A,TP80AB,JZ-PT250,JZ-PT350,SMP-R381,SMP-R385,SMP-R386,MAX80X,DT-210,DT-230,ZUMA 310D,WT-810,WT-820,POS80A,POS80B,POS80C,HKA80,STEP-5,STEP-5e,";
+
+        public static string NCapQRCode = ",SATMR2,TM-58L,MPRINT G58,PPTII-A(ETH),PPTII-A(LPT),PPTII-A(COM),SAT15TUS,PPTII-A,TP582G,TP582,POS58C,DL-581P,DL-581PW,MAX 58,,MPTII-LV,POS58A,AR5C,M81,MPT8,M-8,HKA57,";
+
+        /// <summary>
+        /// TP_Serial ends with a comma and the literal starts with one, so the join keeps all names
+        /// wrapped. Some names appear twice here; that does not affect a containment test.
+        /// </summary>
+        public static string DFU_Command = TP_Serial + ",MPT-II,MPT-II(BT4.0),MPTII-LV,MPT-III,,CB5V,PT561,DP-24,DP-34,AK760,DP-24,DL-886A,DL-886AW,HD58,Q21,HY58,DL-886B,DL-886BW,HD80,Q31,HY80,L-2,L-3,SMP-L258,SMP-L380,LTP04347,PT483CB1,KT312,PT723C,MPT725,K144HS0,RIPACPRINT,CAPD347,LTP04347,PT483CB1,HM-Z3,HM-A300,HM-A300S,KM-300BU,KM-300S,HM-T300,LPQ118,Q41,HY118,JT888,KD-100,G42,KM-108,KM-118C,D45,D45BT,KM-108BT,G42S,D21,D31,D31S,DK888,DK888Pro,DK800,DK800Pro,SK888,SK888Plus,SK800,S2,京麦S2,BEST G42D,G42D,DL-820T,DL-920T,DL-888B,DL-888C,DL-888F,DL-730C,DL-740C,DL-888D,DL-999D,DL-888E,DL-888T,DL-999T,YT102,12080,12086,LPG4,HD100,HD300,HT100,D31L,HT130,HT300,,HT300R,HT330,DL-825T,HY880,Q56C,KM-118,KM-118BT,KM-118HD,ELP-168ES,ELP-108ES,HT300,,HT300R,HY980,HLP106A,HLP106B,HLP106D,TP-44,HLP106E,HLP106S,HLP106S-E,HLP106S-UE,HLP106S-PBU,LW-888,QR-580,KM-100,KM-1100,KM-100HD,HTP-108K,,SATMR2,TM-58L,SAT15TUS,SMP-M250,SM-L200,SM-L300,SM-L304,SM-L204,MPTEII,M-6,HM-E200,HM-T220,HM-E300,MLP2,M-5,KM-200,KM-200SP,ELP-188SS,KM-218,KM-218BT,KM-218PRE,N41,N41BT,N42S,R42,R42D,HD2000,HY3000,ELP-M601,";
+        public static string DFU_Command_NoCall = ",MPD2,";
+        /// <summary>
+        /// This copies IsGDS at type initialization.
+        /// </summary>
+        public static string DFU_HT100Mode = IsGDS;
+        public static string DFU_YModem = ",KT312,PT723C,K144HS0,";
+        /// <summary>
+        /// This has the same content as DFU_YModemCOM, but the two are separate literals.
+        /// </summary>
+        public static string DFU_YModemUSB = ",PM251,PM271,PM381,RIPACPRINT,PDAC-9100,HM-R300,TP80BE,SAT23TUSE,RTP-80,POS80FE,HM-A300S,";
+        /// <summary>
+        /// HY3000 is in both OnePackegIs4096 and OnePackegIs1024, so the packet size that model
+        /// gets depends on which of those lists the caller tests first.
+        /// </summary>
+        public static string DFU_YModemCOM = ",PM251,PM271,PM381,RIPACPRINT,PDAC-9100,HM-R300,TP80BE,SAT23TUSE,RTP-80,POS80FE,HM-A300S,";
+        public static string DFU_MPT725 = ",MPT725,";
+    }
+}
