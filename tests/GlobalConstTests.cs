@@ -36,6 +36,7 @@ namespace BRITETO.Printer.Tests
         public void J1_Catalogue_HoldsListedModelsOnly()
         {
             Assert.True(Lookup.Has(GlobalConst.AllPrinter, "TP806"));
+            Assert.True(Lookup.Has(GlobalConst.AllPrinter, "TP80BE"));
             Assert.False(Lookup.Has(GlobalConst.AllPrinter, "NO-SUCH-PRINTER"));
         }
 
